@@ -192,10 +192,18 @@ public class BezierSpline : MonoBehaviour {
         return (t * _length - _lengthsByPoint[i]) / (_lengthsByPoint[i + 1] - _lengthsByPoint[i]);
     }
 
-    // Pretty slow way to do this...h m.
     public Vector3 GetPoint(float t) {
+        return _getSampleAt(_pointsByDistance, t);
+    }
+
+    public Vector3 GetVelocity (float t) {
+        return _getSampleAt(_normalsByDistance, t);
+    }
+
+    // Pretty slow way to do this...h m.
+    private Vector3 _getSampleAt(List<Vector3> samples, float t) {
         // new curve; compute lengths
-        if (_pointsByDistance.Count == 0) {
+        if (samples.Count == 0) {
             GetSplineLength();
         }
 
@@ -205,13 +213,9 @@ public class BezierSpline : MonoBehaviour {
 
         Vector3 v = new Vector3();
         if (i < _lengthsByPoint.Count - 1 && tDelta > 0) { // Last index handle;
-            v = (_pointsByDistance[i + 1] - _pointsByDistance[i]) * tDelta;
+            v = (samples[i + 1] - samples[i]) * tDelta;
         }
-        return _pointsByDistance[i] + v;
-    }
-
-    public Vector3 GetVelocity (float t) {
-        return new Vector3();
+        return samples[i] + v;
     }
 
     public Vector3 GetDirection (float t) {

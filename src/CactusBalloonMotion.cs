@@ -38,5 +38,10 @@ public class CactusBalloonMotion : BaseMotion
 
     void Update ()
     {
+        BaseMotion_Update ();
+
+        // Value picks the point between min and max, and SmoothDamp eases toward it.
+        transform.localScale = Vector3.SmoothDamp (transform.localScale, _minScale + (_maxScale - _minScale) * Value, ref _scaleSpeed, _speedConstant);
+        transform.localPosition = Vector3.SmoothDamp (transform.localPosition, _minPosition + (_maxPosition - _minPosition) * Value, ref _positionSpeed, _speedConstant);
     }
 }

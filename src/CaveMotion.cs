@@ -18,7 +18,7 @@ public class CaveMotion : BaseMotion
         // Shifts hue by half a turn and wraps: x 0.7 gives 1.2, which becomes 0.2 and then 72
         // degrees.
         float hue = v.x + 0.5f;
-        if (v.x > 1) { hue -= 1; }
+        if (hue > 1) { hue -= 1; }
 
         _stalagmiteMaterial.SetFloat ("_Hue", hue * 360);
         // Intensity runs from 0.8 at y 0 to 1.2 at y 1.

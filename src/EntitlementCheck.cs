@@ -5,7 +5,6 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 using Oculus.Platform;
-using Oculus.Platform.Models;
 
 public class EntitlementCheck : MonoBehaviour {
 

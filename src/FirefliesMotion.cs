@@ -101,6 +101,10 @@ public class FirefliesMotion : BaseMotion {
 
     public void Burst(float value)
     {
+        // The emission rate starts at value times the maximum, and LateUpdate decays it.
+        _emissionModule.rate = value * _burstMaxValue;
+        _bursting = true;
+
 		DOTween.Kill (Orb.transform, false);
 
 		// Killing the running tweens first stops an old scale tween from fighting this one; the

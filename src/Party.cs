@@ -1,8 +1,5 @@
 using UnityEngine;
-using Beat;
 using Velvotra.Pattern;
-using Velvotra.Pattern.Util;
-using Velvotra.Pattern.Events;
 
 public class Party : MusicFollower
 {

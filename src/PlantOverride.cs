@@ -1,5 +1,5 @@
 using UnityEngine;
-using ForestGuitar;
+using static ForestGuitar;
 
 public class PlantOverride : MonoBehaviour
 {

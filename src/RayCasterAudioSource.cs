@@ -30,7 +30,7 @@ public class RayCasterAudioSource : MonoBehaviour
             _direction *= -1;
         }
         if(_index < 0) {
-            _index = 0;
+            _index = 1;
             _direction *= -1;
         }
         audioSource.Play();

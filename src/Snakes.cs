@@ -5,6 +5,7 @@ public class Snakes : MusicFollower
 {
     public void PlaySnake(int i)
     {
-        Debug.Log("Play snake " + MainManager.Instance.transform.position);
+        // The cue reaches only Snakes, so it hands on to snake i, inactive ones included.
+        GetComponentsInChildren<SnakeBehavior>(true)[i].PlayAnimation();
     }
 }

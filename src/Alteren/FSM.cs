@@ -136,6 +136,7 @@ namespace Alteren
         {
             UIManager.Instance.resumeButton.onClick.RemoveListener (OnResume);
             UIManager.Instance.restartButton.onClick.RemoveListener (OnRestart);
+            UIManager.Instance.quitButton.onClick.RemoveListener (OnQuit);
             UIManager.Instance.HideScreen ();
             yield return new WaitForSeconds (1.0f);
         }
