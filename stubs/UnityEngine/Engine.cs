@@ -281,7 +281,7 @@ namespace UnityEngine
                 bool engineType = t.Assembly == typeof (Engine).Assembly;
                 foreach (FieldInfo f in t.GetFields (BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsNotSerialized || typeof (Delegate).IsAssignableFrom (f.FieldType))
+                    if (f.Attributes.HasFlag (FieldAttributes.NotSerialized) || typeof (Delegate).IsAssignableFrom (f.FieldType))
                         continue;
                     if (!engineType && !Serialized (f))
                         continue;
@@ -292,7 +292,7 @@ namespace UnityEngine
 
         static bool Serialized (FieldInfo f)
         {
-            return !f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.GetCustomAttribute<SerializeField> () != null);
+            return !f.IsInitOnly && !f.Attributes.HasFlag (FieldAttributes.NotSerialized) && (f.IsPublic || f.GetCustomAttribute<SerializeField> () != null);
         }
 
         // Unity's serializer leaves no serialized field of a script null: strings and arrays start
