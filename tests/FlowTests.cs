@@ -87,6 +87,7 @@ public class FlowTests
     [Fact]
     public void PauseStopsThePlayAndResumeGoesOnFromThePausePoint ()
     {
+        World.Load ("Main");
         World.Play ();
         MainManager main = MainManager.Instance;
         UIManager ui = UIManager.Instance;

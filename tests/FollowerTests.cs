@@ -1,5 +1,4 @@
 using UnityEngine;
-using VRStandardAssets.Utils;
 using Xunit;
 
 public class FollowerTests
@@ -33,9 +32,7 @@ public class FollowerTests
         World.Run (0.1f);
         Assert.Equal (0.25f, animator.playedTime);
 
-        World.Until (() => World.Settled (Alteren.FSMStates.StartMenu));
-        UIManager.Instance.startButton.GetComponent<VRInteractiveItem> ().Over ();
-        World.Until (() => World.Settled (Alteren.FSMStates.Playing));
+        World.Play ();
         Assert.Contains ("StartMusic", animator.triggered);
         Assert.Equal (5f, MainManager.Instance.music.time, 0.1f);
 
@@ -80,6 +77,7 @@ public class FollowerTests
     [Fact]
     public void AFollowerEnabledWhilePlayingCatchesUpWithTheHead ()
     {
+        World.Load ("Main");
         World.Play ();
         MusicFollower follower = Follower ("Song", 20);
         World.Run (0.1f);

@@ -47,7 +47,7 @@ public class SpectrumTests
             party = World.Add<PartyLight> ("PartyLight");
             party.gameObject.AddComponent<SinusoidalMotion> ();
             party.renderer = World.Renderer (party.gameObject, "M_Party");
-            party.spotlight = World.Renderer (World.Add<Transform> ("Spot").gameObject, "M_LightSpot");
+            party.spotlight = World.Renderer (World.Child ("Spot").gameObject, "M_LightSpot");
             party._emissionColor = new Color (0, 0, 1);
             clouds = World.Add<ParticleSystem> ("Clouds");
             clouds.gameObject.AddComponent<CloudsSpectrum> ();

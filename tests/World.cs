@@ -61,7 +61,6 @@ static class World
     // Main, played by the user's gaze on the start button up to the song.
     public static void Play ()
     {
-        Load ("Main");
         Until (() => Settled (FSMStates.StartMenu));
         UIManager.Instance.startButton.GetComponent<VRInteractiveItem> ().Over ();
         Until (() => Settled (FSMStates.Playing));
@@ -72,6 +71,13 @@ static class World
         var go = new GameObject (name);
         go.transform.parent = parent;
         return go.AddComponent<T> ();
+    }
+
+    public static Transform Child (string name, Transform parent = null)
+    {
+        var go = new GameObject (name);
+        go.transform.parent = parent;
+        return go.transform;
     }
 
     public static Animator Animator (GameObject go, string clip = "Clip", float length = 10)
