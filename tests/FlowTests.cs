@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -146,6 +147,51 @@ public class FlowTests
         UIManager.Instance.restartButton.onClick.Invoke ();
         World.Run (0.1f);
         World.Until (() => MainManager.Instance != null && MainManager.Instance != first);
+    }
+
+    public enum Step { Root, A, B, C }
+
+    class Logged : IFSMState<Step>
+    {
+        public List<string> log;
+
+        public override IEnumerator OnEnter ()
+        {
+            log.Add ("enter " + state);
+            yield return new WaitForSeconds (0.5f);
+        }
+
+        public override IEnumerator OnExit ()
+        {
+            log.Add ("exit " + state);
+            return null;
+        }
+    }
+
+    [Fact]
+    public void StatesExitDeepestFirstEnterOutermostFirstAndKeepTheLastQueuedRequest ()
+    {
+        var log = new List<string> ();
+        FSM<Step>.ClearInstance ();
+        FSM<Step> fsm = FSM<Step>.Instantiate (new GameObject ("Machine"));
+        fsm.AddState (Step.A, new Logged { log = log }).AddState (Step.B, new Logged { log = log });
+        fsm.AddState (Step.C, new Logged { log = log });
+        Assert.Null (fsm.AddState (Step.C, new Logged { log = log }));
+        Assert.False (fsm.ChangeState (Step.Root));
+
+        Assert.True (fsm.ChangeState (Step.B));
+        Assert.False (fsm.IsStateActive (Step.A));
+        World.Run (1.1f);
+        Assert.True (fsm.IsStateActive (Step.A));
+        Assert.False (fsm.ChangeState (Step.B));
+
+        Assert.True (fsm.ChangeState (Step.C));
+        Assert.True (fsm.ChangeState (Step.B));
+        Assert.True (fsm.ChangeState (Step.A));
+        World.Run (1.2f);
+        Assert.Equal (Step.A, fsm.GetState ());
+        Assert.Equal (Step.C, fsm.GetLastState ());
+        Assert.Equal (new[] { "enter A", "enter B", "exit B", "exit A", "enter C", "exit C", "enter A" }, log);
     }
 
     [Fact]

@@ -47,11 +47,9 @@ public class SkyTests
         World.Run (0.9f);
         Assert.Empty (dolphin.animator.triggered);
         World.Run (0.2f);
-        Assert.Single (dolphin.animator.triggered);
-        World.Run (4.8f);
-        Assert.Single (dolphin.animator.triggered);
-        World.Run (15.2f);
-        Assert.Equal (new[] { "Rotate", "Rotate" }, dolphin.animator.triggered);
+        Assert.Equal (new[] { "Rotate" }, dolphin.animator.triggered);
+        float wait = World.Until (() => dolphin.animator.triggered.Count == 2, 21);
+        Assert.InRange (wait + 0.2f, 5, 20.1f);
     }
 
     [Fact]
