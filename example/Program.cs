@@ -86,6 +86,7 @@ public static class Program
         Engine.AddScene ("Alteren/Scenes/Rift", () =>
         {
             var rift = new GameObject ("Rift").AddComponent<Rift> ();
+            rift.gameObject.AddComponent<Animator> ().runtimeAnimatorController = new RuntimeAnimatorController { animationClips = new[] { new AnimationClip { name = "Rift", length = 20 } } };
             rift.nightFog = new GameObject ("NightFog").AddComponent<ParticleSystem> ();
             rift.nightFog.transform.parent = rift.transform;
         });

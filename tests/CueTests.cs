@@ -25,6 +25,7 @@ public class CueTests
         Engine.Build (() =>
         {
             beach = World.Add<Beach> ("Beach");
+            World.Animator (beach.gameObject);
             Transform starfish = World.Child ("Starfish", beach.transform);
             star = Pulse ("Starfish (1)", starfish);
             shell = Pulse ("Shell", starfish);
@@ -78,9 +79,11 @@ public class CueTests
         Engine.Build (() =>
         {
             congas = World.Add<Congas> ("Congas");
+            World.Animator (congas.gameObject);
             low = Conga ("Low", CongaLight.PulseIntensity.Low, congas.transform);
             high = Conga ("High", CongaLight.PulseIntensity.High, congas.transform);
             forest = World.Add<ForestGuitars> ("Forest");
+            World.Animator (forest.gameObject);
             guitar = Pulse ("Guitar", forest.transform);
             guitar.gameObject.AddComponent<ForestGuitar> ().Note = ForestGuitar.GuitarNote.low;
             plant = Pulse ("Plant", forest.transform);

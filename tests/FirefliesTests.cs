@@ -19,11 +19,13 @@ public class FirefliesTests
             new GameObject ("TrackingSpace");
             World.Add<MotionManager> ("MotionManager");
             gun = Firefly (new GameObject ("Gun")).AddComponent<ConfettiGun> ();
+            World.Animator (gun.gameObject);
             gun.Fireflies = gun.GetComponent<FirefliesMotion> ();
             gun.Fireflies.Colors = gradients[0];
             gun.Confettis = World.Add<ParticleSystem> ("Confettis", gun.transform);
             gun.Confettis.playOnAwake = false;
             fireflies = World.Add<Fireflies> ("Fireflies");
+            World.Animator (fireflies.gameObject);
             fireflies.PrefabInstance = Firefly (Engine.Prefab ("Firefly"));
             fireflies.FireflyGradientColors = gradients;
         });

@@ -20,7 +20,9 @@ public class PartyTests
         {
             new GameObject ("TrackingSpace").transform.position = new Vector3 (0, 1, 0);
             gun = World.Add<ConfettiGun> ("Gun");
+            World.Animator (gun.gameObject);
             party = World.Add<Party> ("Party");
+            World.Animator (party.gameObject);
             party.fireworksContainer = new GameObject ("Fireworks");
             party.burstInstance = Engine.Prefab ("Burst");
             Burst burst = party.burstInstance.AddComponent<Burst> ();

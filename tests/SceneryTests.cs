@@ -151,6 +151,7 @@ public class SceneryTests
             image.gameObject.AddComponent<LocalizedImage> ().FR_image = fr;
             World.Add<RiftImage> ("RiftImage").isRift = true;
             cloudColors = World.Add<CloudColors> ("Clouds");
+            World.Animator (cloudColors.gameObject);
             World.Add<ParticleSystem> ("Cloud", cloudColors.transform);
         });
         World.Until (() => World.Settled (FSMStates.StartMenu));

@@ -18,6 +18,7 @@ public class SkyTests
         Engine.Build (() =>
         {
             sky = World.Add<Sky> ("Sky");
+            World.Animator (sky.gameObject);
             sky.TubeManAnimator = World.Animator (new GameObject ("TubeMan"));
             sky.TubeManAnimator.enabled = false;
             voices = World.Add<Voices> ("Voices", sky.transform);
@@ -59,6 +60,7 @@ public class SkyTests
         Engine.Build (() =>
         {
             snakes = World.Add<Snakes> ("Snakes");
+            World.Animator (snakes.gameObject);
             for (int i = 0; i < 3; i++)
             {
                 SnakeBehavior snake = World.Add<SnakeBehavior> ("Snake" + i, snakes.transform);
