@@ -95,7 +95,7 @@ namespace UnityEngine
         public static void Frame (float deltaTime)
         {
             frame++;
-            Time.Set (deltaTime, Time.time + deltaTime, Time.timeSinceLevelLoad + deltaTime);
+            Time.Set (deltaTime, Time.exactTime + deltaTime, Time.timeSinceLevelLoad + deltaTime);
 
             List<Component> pending;
             while ((pending = components.FindAll (c => c is MonoBehaviour && !c.started && Live (c))).Count > 0)
@@ -209,8 +209,7 @@ namespace UnityEngine
                 else if (c.awoken && (!(c is Behaviour b) || b.enabled))
                 {
                     Call (c, "OnDisable");
-                    coroutines.ForEach (co => co.done |= co.owner == c);
-                    coroutines.RemoveAll (co => co.owner == c);
+                    StopCoroutines (c);
                 }
             }
             foreach (Transform child in go.transform.children.ToArray ())
@@ -376,8 +375,7 @@ namespace UnityEngine
             }
             c.destroyed = true;
             components.Remove (c);
-            coroutines.ForEach (co => co.done |= co.owner == c);
-            coroutines.RemoveAll (co => co.owner == c);
+            StopCoroutines (c);
         }
 
         // Coroutines: run to the next yield, and find whether the wait is over.
@@ -416,6 +414,12 @@ namespace UnityEngine
         {
             co.done = true;
             coroutines.Remove (co);
+        }
+
+        static void StopCoroutines (Component owner)
+        {
+            foreach (Coroutine co in coroutines.FindAll (co => co.owner == owner))
+                Stop (co);
         }
 
         static bool Ready (Coroutine co)
@@ -467,7 +471,7 @@ namespace UnityEngine
                         if (go.transform.parent == null && !go.keep && !go.destroyed)
                             Destroy (go, true);
                     }
-                    Time.Set (Time.deltaTime, Time.time, 0);
+                    Time.Set (Time.deltaTime, Time.exactTime, 0);
                 }
                 Build (scenes[name]);
                 load.Value.isDone = true;
