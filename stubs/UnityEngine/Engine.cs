@@ -18,8 +18,9 @@ namespace UnityEngine
 
         static readonly List<Object> destroyQueue = new List<Object> ();
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action> ();
-        static readonly List<KeyValuePair<string, AsyncOperation>> sceneQueue = new List<KeyValuePair<string, AsyncOperation>> ();
+        static readonly List<(string name, LoadSceneMode mode, AsyncOperation op)> sceneQueue = new List<(string, LoadSceneMode, AsyncOperation)> ();
         static readonly Dictionary<string, MethodInfo> messages = new Dictionary<string, MethodInfo> ();
+        const BindingFlags Declared = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
         // Set by Application.Quit: the host ends its run.
         public static bool QuitRequested { get; internal set; }
@@ -137,7 +138,7 @@ namespace UnityEngine
 
             foreach (Coroutine co in coroutines.ToArray ())
             {
-                if (!co.done && co.wait is WaitForEndOfFrame && co.owner && co.owner.gameObject.activeInHierarchy)
+                if (!co.done && co.wait is WaitForEndOfFrame && OwnerActive (co))
                     Step (co);
             }
 
@@ -161,7 +162,7 @@ namespace UnityEngine
             if (messages.TryGetValue (key, out MethodInfo found))
                 return found;
             for (Type t = type; found == null && t != null && t != typeof (MonoBehaviour); t = t.BaseType)
-                found = t.GetMethod (name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+                found = t.GetMethod (name, Declared, null, Type.EmptyTypes, null);
             messages[key] = found;
             return found;
         }
@@ -278,11 +279,9 @@ namespace UnityEngine
                 if (t == typeof (MonoBehaviour))
                     continue;
                 bool engineType = t.Assembly == typeof (Engine).Assembly;
-                foreach (FieldInfo f in t.GetFields (BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                foreach (FieldInfo f in t.GetFields (Declared))
                 {
-                    if (f.Attributes.HasFlag (FieldAttributes.NotSerialized) || typeof (Delegate).IsAssignableFrom (f.FieldType))
-                        continue;
-                    if (!engineType && !Serialized (f))
+                    if (typeof (Delegate).IsAssignableFrom (f.FieldType) || (engineType ? f.Attributes.HasFlag (FieldAttributes.NotSerialized) : !Serialized (f)))
                         continue;
                     f.SetValue (copy, CopyValue (f.GetValue (source), map));
                 }
@@ -300,7 +299,7 @@ namespace UnityEngine
         {
             for (Type t = c.GetType (); c is MonoBehaviour && t != typeof (MonoBehaviour); t = t.BaseType)
             {
-                foreach (FieldInfo f in t.GetFields (BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                foreach (FieldInfo f in t.GetFields (Declared))
                 {
                     Type type = f.FieldType;
                     if (!Serialized (f) || f.GetValue (c) != null)
@@ -422,9 +421,14 @@ namespace UnityEngine
                 Stop (co);
         }
 
+        static bool OwnerActive (Coroutine co)
+        {
+            return co.owner && co.owner.gameObject.activeInHierarchy;
+        }
+
         static bool Ready (Coroutine co)
         {
-            if (!co.owner || !co.owner.gameObject.activeInHierarchy || co.frame >= frame)
+            if (!OwnerActive (co) || co.frame >= frame)
                 return false;
             switch (co.wait)
             {
@@ -453,18 +457,15 @@ namespace UnityEngine
             var op = new AsyncOperation ();
             if (mode == LoadSceneMode.Single)
                 sceneQueue.Clear ();
-            sceneQueue.Add (new KeyValuePair<string, AsyncOperation> (mode == LoadSceneMode.Single ? name : "+" + name, op));
+            sceneQueue.Add ((name, mode, op));
             return op;
         }
 
         static void LoadQueuedScenes ()
         {
-            foreach (KeyValuePair<string, AsyncOperation> load in sceneQueue.ToArray ())
+            foreach ((string name, LoadSceneMode mode, AsyncOperation op) in sceneQueue.ToArray ())
             {
-                string name = load.Key;
-                if (name.StartsWith ("+"))
-                    name = name.Substring (1);
-                else
+                if (mode == LoadSceneMode.Single)
                 {
                     foreach (GameObject go in objects.ToArray ())
                     {
@@ -474,7 +475,7 @@ namespace UnityEngine
                     Time.Set (Time.deltaTime, Time.exactTime, 0);
                 }
                 Build (scenes[name]);
-                load.Value.isDone = true;
+                op.isDone = true;
             }
             sceneQueue.Clear ();
         }
