@@ -17,10 +17,8 @@ public class BalloonSpotlightControl : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 
-		if (lightMaterial != null) {
+		if (lightMaterial != null && SpectrumData.dictionary.ContainsKey("Drum")) {
 
-            // Needs a "Drum" entry in the spectrum dictionary; unlike Balloon, this indexer has no
-            // ContainsKey check.
             SpectrumData spectrumData = SpectrumData.dictionary["Drum"];
 
             float ratio = spectrumData.ratio;

@@ -24,7 +24,7 @@ public class BezierSpline : MonoBehaviour {
     private float _length;
     /// <summary>
     /// Cumulative distance at each sample, in ascending order and parallel to the two lists below.
-    /// GetSplineLength builds all three on first use.
+    /// GetSplineLength builds all three on first use, and every edit empties them for a rebuild.
     /// </summary>
     private List<float> _lengthsByPoint = new List<float>();
     private List<Vector3> _pointsByDistance = new List<Vector3>();
@@ -86,6 +86,7 @@ public class BezierSpline : MonoBehaviour {
 
         points[index] = point;
         EnforceMode(index);
+        _lengthsByPoint.Clear();
     }
 
     public BezierControlPointMode GetControlPointMode (int index) {
@@ -105,6 +106,7 @@ public class BezierSpline : MonoBehaviour {
             }
         }
         EnforceMode(index);
+        _lengthsByPoint.Clear();
     }
 
     // Complicated code to deal with the anchor points should take.
@@ -203,7 +205,7 @@ public class BezierSpline : MonoBehaviour {
     // Pretty slow way to do this...h m.
     private Vector3 _getSampleAt(List<Vector3> samples, float t) {
         // new curve; compute lengths
-        if (samples.Count == 0) {
+        if (_lengthsByPoint.Count == 0) {
             GetSplineLength();
         }
 
@@ -292,6 +294,7 @@ public class BezierSpline : MonoBehaviour {
         }
         Array.Resize(ref points, points.Length - 3);
         Array.Resize(ref modes, modes.Length - 1);
+        _lengthsByPoint.Clear();
     }
 
     // Update/resize arrays;
@@ -319,6 +322,7 @@ public class BezierSpline : MonoBehaviour {
             modes[modes.Length - 1] = modes[0];
             EnforceMode(0);
         }
+        _lengthsByPoint.Clear();
     }
 
     // Okay, look, so in order to be able to get a distance, we need to do this
@@ -329,6 +333,9 @@ public class BezierSpline : MonoBehaviour {
         // Each curve is sampled at parameter j / arcLength for every j below arcLength. A curve of
         // length 3.5 gets samples at 0, 1/3.5, 2/3.5 and 3/3.5.
         float length = 0.0f;
+        _lengthsByPoint.Clear();
+        _pointsByDistance.Clear();
+        _normalsByDistance.Clear();
 
         int curveCount = CurveCount;
         Vector3 p0, p1, p2, p3;

@@ -32,7 +32,10 @@ public class CloudsSpectrum : MonoBehaviour
         // gives alpha 0.7. The clamp keeps alpha within 0.5..1.
         float val = Mathf.Clamp01(SpectrumData.dictionary["Snare"].Value / 2.0f);
 
-        if (val < _prevValue)
+        // While the level falls, alpha decays from where it is instead.
+        float prevValue = _prevValue;
+        _prevValue = val;
+        if (val < prevValue)
             val = _color.a - Time.deltaTime * _decay;
         else
             val = 1.0f - val;

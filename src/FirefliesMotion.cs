@@ -191,6 +191,11 @@ public class FirefliesMotion : BaseMotion {
 			_masterInstance = null;
 		}
 
+		// The orb's material is this firefly's own copy.
+		if (_orbMaterial) {
+			Destroy (_orbMaterial);
+		}
+
 	}
 
 }

@@ -16,7 +16,7 @@ public class LightIntensityController : BaseMotion
     {
         BaseMotion_Update ();
         
-        // Intensity equals Value, in 0..1.
-        _light.intensity = Value;
+        // Linear blend between the two intensities: Value 0.5 gives their midpoint.
+        _light.intensity = MinValue + (MaxValue - MinValue) * Value;
     }
 }

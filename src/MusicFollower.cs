@@ -114,8 +114,9 @@ public class MusicFollower : MonoBehaviour
     void OnEnable()
     {
         // Re-enabled during playback, the animation jumps to the current head time rather than
-        // replaying from the start.
-        if (MainManager.Instance.IsPlaying)
+        // replaying from the start. Before registration there may be no manager or Animator yet,
+        // and registration makes this seek itself.
+        if (_isRegistered && MainManager.Instance.IsPlaying)
         {
             Seek(MainManager.Instance.SeekHeadTime);
         }

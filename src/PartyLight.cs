@@ -63,7 +63,7 @@ public class PartyLight : MonoBehaviour
 	// Update is called once per frame
 	void Update()
 	{
-		if (SpectrumData.dictionary.ContainsKey("Snare"))
+		if (SpectrumData.dictionary.ContainsKey("Drum"))
 		{
 			float value = SpectrumData.dictionary["Drum"].ratio;
 			if (value > _intensity)

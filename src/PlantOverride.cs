@@ -33,7 +33,10 @@ public class PlantOverride : MonoBehaviour
 			_pulse.Pulse();
 			foreach (PulseAnimationTrigger child in _pulseChildren)
 			{
-				child.Pulse();
+				if (child != _pulse)
+				{
+					child.Pulse();
+				}
 			}
 		}
 	}

@@ -62,6 +62,8 @@ public class UIManager : MonoSingleton<UIManager>
 
     public void ShowScreen(Screen screen)
     {
+        // A fade-out still running ends at once, so its callback can't hide the screen shown here.
+        DOTween.Kill(canvasGroup, true);
         if (activeScreen != null)
             activeScreen.SetActive(false);
 
@@ -86,8 +88,9 @@ public class UIManager : MonoSingleton<UIManager>
     public void CameraFadeIn()
     {
         // The renderer is enabled before opacity fades up, and CameraFadeOut disables it only
-        // after opacity reaches 0.
+        // after opacity reaches 0; a fade-out still running is stopped first.
         sphereMaskRenderer.enabled = true;
+        DOTween.Kill(sphereMaskMaterial);
         sphereMaskMaterial.DOFloat(1, "_Opacity", MASK_FADE_DURATION);
     }
 

@@ -79,8 +79,11 @@ public class FollowerTests
     {
         World.Load ("Main");
         World.Play ();
+        var log = new System.IO.StringWriter ();
+        System.Console.SetOut (log);
         MusicFollower follower = Follower ("Song", 20);
         World.Run (0.1f);
+        Assert.DoesNotContain ("Exception", log.ToString ());
         follower.gameObject.SetActive (false);
         World.Run (1);
         MainManager.Instance.SeekHead = 0.75f;

@@ -30,7 +30,7 @@ public class PartyTests
             burst.particleSystem.playOnAwake = false;
             burst.audioSource = party.burstInstance.AddComponent<AudioSource> ();
             burst.clips = new[] { World.Tone (440, 1) };
-            burst.BurstColors = new[] { red };
+            burst.BurstColors = new[] { Color.white, red };
             party.fireworksInstance = Engine.Prefab ("Firework");
             party.fireworksInstance.AddComponent<ParticleSystem> ().playOnAwake = false;
             party.fireworksInstance.AddComponent<Fireworks> ().FireworksColors = new[] { red };
@@ -38,7 +38,9 @@ public class PartyTests
         World.Hold (new Vector3 (0.5f, 0, 0));
         Engine.Frame (World.Frame);
 
-        party.Burst ();
+        // Every colour comes up, the last one too.
+        for (int i = 0; i < 20; i++)
+            party.Burst ();
         party.Fireworks ();
         Engine.Frame (World.Frame);
         Burst shot = party.fireworksContainer.GetComponentInChildren<Burst> ();
@@ -47,7 +49,7 @@ public class PartyTests
         Assert.True (shot.audioSource.isPlaying);
         var particles = new ParticleSystem.Particle[2];
         Assert.Equal (2, shot.particleSystem.GetParticles (particles));
-        Assert.Equal (red, particles[0].startColor);
+        Assert.Contains (party.fireworksContainer.GetComponentsInChildren<Burst> (), b => b.particleSystem.GetParticles (particles) == 2 && particles[0].startColor == red);
 
         Fireworks fireworks = party.fireworksContainer.GetComponentInChildren<Fireworks> ();
         Vector3 spot = fireworks.transform.position;

@@ -69,12 +69,21 @@ public class SpectrumTests
 
         // Silence: the peak stays, the ratio falls and the lights fade back.
         music.Pause ();
+        Engine.Frame (World.Frame);
+        clouds.GetParticles (particles);
+        Assert.InRange (particles[0].startColor.a, 0.5f, 0.99f);
         World.Run (1.1f);
         Assert.Equal (0, drum.Value);
         Assert.True (drum.MaxValue > 0.1f);
         Assert.Equal (0, drum.ratio);
         Assert.Equal (0.5f, spotlight.lightMaterial.GetColor ("_EmissionColor").r, 0.05f);
         Assert.Equal (1, Camera.main.GetComponent<PostProcessingBehaviour> ().profile.bloom.settings.bloom.threshold, 0.01f);
+
+        // The party light needs only the drum.
+        SpectrumData.dictionary.Remove ("Snare");
+        music.Play ();
+        World.Run (0.2f);
+        Assert.Equal (1, party.renderer.sharedMaterial.GetFloat ("_Intensity"), 0.05f);
     }
 
     [Theory]

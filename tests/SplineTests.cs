@@ -70,7 +70,10 @@ public class SplineTests
         Assert.Equal (new Vector3 (3, 0, 0), spline.GetVelocity (1));
         Vector3 middle = Bezier.GetFirstDerivative (new Vector3 (1, 0, 0), new Vector3 (2, 0, 0), new Vector3 (2, 0, 3), new Vector3 (3, 0, 3), 0.5f);
         Assert.True (Vector3.Dot (middle.normalized, spline.GetDirection (0.5f)) > 0.99f);
-        Assert.Equal (3, Spline (false).GetSplineLength (), 0.01f);
+        spline = Spline (false);
+        Assert.Equal (3, spline.GetSplineLength (), 0.01f);
+        spline.SetControlPoint (3, new Vector3 (5, 0, 0));
+        Assert.Equal (new Vector3 (5, 0, 0), spline.GetPoint (1));
     }
 
     [Theory]

@@ -68,8 +68,11 @@ public class UITests
         ui.ShowScreen (UIManager.Screen.Pause);
         ui.ShowScreen (UIManager.Screen.End1);
         Assert.False (ui.PauseScreen.activeSelf);
-        Assert.True (ui.End1Screen.activeSelf);
+        ui.HideScreen ();
+        World.Run (0.5f);
+        ui.ShowScreen (UIManager.Screen.End1);
         World.Run (1.1f);
+        Assert.True (ui.End1Screen.activeSelf);
         Assert.Equal (1, ui.canvasGroup.alpha);
 
         ui.CameraFadeIn ();
@@ -82,5 +85,10 @@ public class UITests
         World.Run (0.6f);
         Assert.Equal (0, mask.GetFloat ("_Opacity"));
         Assert.False (ui.sphereMaskRenderer.enabled);
+        ui.CameraFadeOut ();
+        World.Run (0.5f);
+        ui.CameraFadeIn ();
+        World.Run (1.1f);
+        Assert.True (ui.sphereMaskRenderer.enabled);
     }
 }

@@ -142,9 +142,13 @@ namespace UnityEngine
                     Step (co);
             }
 
-            foreach (Object o in destroyQueue.ToArray ())
+            // An OnDestroy may queue more.
+            while (destroyQueue.Count > 0)
+            {
+                Object o = destroyQueue[0];
+                destroyQueue.RemoveAt (0);
                 Destroy (o, true);
-            destroyQueue.Clear ();
+            }
 
             LoadQueuedScenes ();
             Input.down.Clear ();

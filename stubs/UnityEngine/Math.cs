@@ -262,5 +262,11 @@ namespace UnityEngine
         {
             return min + value * (max - min);
         }
+
+        // min included, max excluded.
+        public static int Range (int min, int max)
+        {
+            return generator.Next (min, max);
+        }
     }
 }

@@ -8,8 +8,8 @@ namespace Velvotra.Pattern {
     // go through the singleton in this manner.
     public abstract class MonoSingleton<T> : MonoBehaviour where T : MonoSingleton<T> {
         /// <summary>
-        /// Shared by every use of T. Awake or the Instance getter sets it, and destroy or quit
-        /// clears it.
+        /// Shared by every use of T. Awake or the Instance getter sets it, and its own destroy or
+        /// quit clears it.
         /// </summary>
         protected static T instance;
 
@@ -52,6 +52,8 @@ namespace Velvotra.Pattern {
                 print("[MonoSingleton] Destroying duplicate.");
                 // Destroys the duplicate's whole GameObject, not just this component.
                 Destroy(gameObject);
+            } else if (persist) {
+                DontDestroyOnLoad(gameObject);
             }
         }
 
@@ -63,7 +65,9 @@ namespace Velvotra.Pattern {
         }
 
         private void OnDestroy() {
-            instance = null;
+            if (instance == this) {
+                instance = null;
+            }
         }
     }
 }
