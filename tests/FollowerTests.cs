@@ -79,10 +79,12 @@ public class FollowerTests
     {
         World.Load ("Main");
         World.Play ();
+        System.IO.TextWriter console = System.Console.Out;
         var log = new System.IO.StringWriter ();
         System.Console.SetOut (log);
         MusicFollower follower = Follower ("Song", 20);
         World.Run (0.1f);
+        System.Console.SetOut (console);
         Assert.DoesNotContain ("Exception", log.ToString ());
         follower.gameObject.SetActive (false);
         World.Run (1);

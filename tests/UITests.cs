@@ -68,6 +68,7 @@ public class UITests
         ui.ShowScreen (UIManager.Screen.Pause);
         ui.ShowScreen (UIManager.Screen.End1);
         Assert.False (ui.PauseScreen.activeSelf);
+        Assert.True (ui.End1Screen.activeSelf);
         ui.HideScreen ();
         World.Run (0.5f);
         ui.ShowScreen (UIManager.Screen.End1);
