@@ -300,7 +300,7 @@ public class BezierSpline : MonoBehaviour {
     // Update/resize arrays;
     public void AddCurve () {
         // The new curve extends from the current end anchor, one unit per point along +x.
-        Vector3 point = points[(points.Length) - 1];
+        Vector3 point = points[points.Length - 1];
 
         Array.Resize(ref points, points.Length + 3);
         point.x += 1;

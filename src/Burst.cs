@@ -19,7 +19,7 @@ public class Burst : MonoBehaviour
 		transform.parent = parent;
 
 		var main = particleSystem.main;
-		main.startColor = (ParticleSystem.MinMaxGradient)BurstColors[Random.Range(0, BurstColors.Length)];
+		main.startColor = BurstColors[Random.Range(0, BurstColors.Length)];
 		particleSystem.Emit(1);
 		// Clamp keeps the rounded index in range when Random.value is near 1.
 		audioSource.clip = clips[Mathf.Clamp(Mathf.RoundToInt(Random.value * clips.Length), 0, clips.Length - 1)];

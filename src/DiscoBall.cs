@@ -20,7 +20,7 @@ public class DiscoBall : MonoBehaviour
 	void Start()
     {
 		var main = Explosion.main;
-		main.startColor = (ParticleSystem.MinMaxGradient)ExplosionColor.Evaluate(Random.value);
+		main.startColor = ExplosionColor.Evaluate(Random.value);
 	}
 
     // Update is called once per frame

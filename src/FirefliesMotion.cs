@@ -155,12 +155,12 @@ public class FirefliesMotion : BaseMotion {
 
             _emissionModule.rate = emissionRate;
 
-            _bursting = (emissionRate > 0f) ? true : false;
+            _bursting = emissionRate > 0f;
         }
 
         if (soundMotion != null) {
             // Volume follows how full the particle system is, from 0 to 1 of maxParticles.
-            soundMotion.volume = soundVolume.Evaluate((float)particleSystem.particleCount / (float)main.maxParticles);
+            soundMotion.volume = soundVolume.Evaluate((float)particleSystem.particleCount / main.maxParticles);
         }
     }
 

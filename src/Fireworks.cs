@@ -18,7 +18,7 @@ public class Fireworks : MonoBehaviour
 		particleSystem.Play();
 
 		var main = particleSystem.main;
-		main.startColor = (ParticleSystem.MinMaxGradient)FireworksColors[Random.Range(0, FireworksColors.Length)];
+		main.startColor = FireworksColors[Random.Range(0, FireworksColors.Length)];
 	}
 
 	public void Init(float radian, Transform parent)

@@ -13,13 +13,13 @@ public class Party : MusicFollower
 	{
 		// Burst.Start moves this instance in front of the confetti gun, so where it spawns here is
 		// overridden.
-		GameObject burst = (GameObject)GameObject.Instantiate(burstInstance, Vector3.zero, new Quaternion(), fireworksContainer.transform);
+		GameObject.Instantiate(burstInstance, Vector3.zero, new Quaternion(), fireworksContainer.transform);
 	}
 
 	public void Fireworks()
 	{
 		// Fireworks.Start picks a random spot relative to the main camera.
-		GameObject fireworks = (GameObject)GameObject.Instantiate(fireworksInstance, Vector3.zero, new Quaternion(), fireworksContainer.transform);
+		GameObject.Instantiate(fireworksInstance, Vector3.zero, new Quaternion(), fireworksContainer.transform);
 	}
 
 	public void StartConfettis()

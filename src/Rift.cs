@@ -24,7 +24,7 @@ public class Rift : MusicFollower
 	void Update()
     {
 		// Fog follows the MainManager each frame, 2.3 units above it.
-		nightFog.transform.position = Velvotra.Pattern.MonoSingleton<MainManager>.Instance.transform.position + new Vector3(0, 2.3f, 0);
+		nightFog.transform.position = MainManager.Instance.transform.position + new Vector3(0, 2.3f, 0);
 		MusicFollower_Update();
 	}
 }

@@ -52,7 +52,7 @@ public class RosaceMotion : MonoBehaviour
             intensity -= Time.deltaTime * 0.75f;
             intensity = Mathf.Clamp01(intensity);
             _material.SetFloat("_GlowIntensity", intensity * 0.3f);
-            _material.SetColor("_GlowColor", _glowColor * ((intensity * 1f) + 0.5f));
+            _material.SetColor("_GlowColor", _glowColor * (intensity + 0.5f));
         }
 
         if (pointLight.enabled)

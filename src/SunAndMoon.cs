@@ -124,7 +124,7 @@ public class SunAndMoon : MonoBehaviour {
 			SkyMaterial.SetColor ("_SunColor", SunlightColor.Evaluate (timeOfDay));
 			SkyMaterial.SetFloat ("_SunIntensity", SunIntensity.Evaluate (timeOfDay));
 
-			Vector4 v; v = new Vector4();
+			Vector4 v = new Vector4();
 			// Sun direction on a circle. 0 gives (0,-1), 0.25 gives (1,0) and 0.5 gives (0,1).
 			v.x = Mathf.Sin(timeOfDay * Mathf.PI * 2f);
 			v.y = -Mathf.Cos(timeOfDay * Mathf.PI * 2f);
