@@ -24,7 +24,7 @@ public class Fireworks : MonoBehaviour
 	public void Init(float radian, Transform parent)
 	{
 		// Radians to degrees for yaw; e.g. π/2 gives 90.
-		transform.localEulerAngles = new Vector3(0, radian * 180 / 3.1415927f, 0);
+		transform.localEulerAngles = new Vector3(0, radian * 180 / Mathf.PI, 0);
 		transform.parent = parent;
 	}
 
