@@ -28,7 +28,7 @@ public class BezierSpline : MonoBehaviour {
     /// </summary>
     private List<float> _lengthsByPoint = new List<float>();
     private List<Vector3> _pointsByDistance = new List<Vector3>();
-    private List<Vector3> _normalsByDistance = new List<Vector3>();
+    private List<Vector3> _velocitiesByDistance = new List<Vector3>();
 
     public bool Loop {
         get {
@@ -199,7 +199,7 @@ public class BezierSpline : MonoBehaviour {
     }
 
     public Vector3 GetVelocity (float t) {
-        return _getSampleAt(_normalsByDistance, t);
+        return _getSampleAt(_velocitiesByDistance, t);
     }
 
     // Pretty slow way to do this...h m.
@@ -269,7 +269,7 @@ public class BezierSpline : MonoBehaviour {
 
         // Invalidate; new point.
         _pointsByDistance.Clear();
-        _normalsByDistance.Clear();
+        _velocitiesByDistance.Clear();
         _lengthsByPoint.Clear();
     }
 
@@ -335,7 +335,7 @@ public class BezierSpline : MonoBehaviour {
         float length = 0.0f;
         _lengthsByPoint.Clear();
         _pointsByDistance.Clear();
-        _normalsByDistance.Clear();
+        _velocitiesByDistance.Clear();
 
         int curveCount = CurveCount;
         Vector3 p0, p1, p2, p3;
@@ -355,7 +355,7 @@ public class BezierSpline : MonoBehaviour {
             for (int j = 0; j < arcLength; ++j) {
                 Vector3 point = Bezier.GetPoint(p0, p1, p2, p3, j / arcLength);
                 _pointsByDistance.Add(point);
-                _normalsByDistance.Add(Bezier.GetFirstDerivative(p0, p1, p2, p3, j / arcLength));
+                _velocitiesByDistance.Add(Bezier.GetFirstDerivative(p0, p1, p2, p3, j / arcLength));
                 length += Vector3.Distance(point, lastPoint);
                 _lengthsByPoint.Add(length);
                 lastPoint = point;
@@ -372,7 +372,7 @@ public class BezierSpline : MonoBehaviour {
         p2 = points[firstIndex + 2];
         p3 = points[firstIndex + 3];
         _pointsByDistance.Add(p3);
-        _normalsByDistance.Add(Bezier.GetFirstDerivative(p0, p1, p2, p3, 1f));
+        _velocitiesByDistance.Add(Bezier.GetFirstDerivative(p0, p1, p2, p3, 1f));
         _lengthsByPoint.Add(length);
 
         _length = length;

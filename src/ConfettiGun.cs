@@ -52,10 +52,10 @@ public class ConfettiGun : MusicFollower
             transform.localRotation = OVRInput.GetLocalControllerRotation (controller);
         }
         else {
-            float delta = Time.timeSinceLevelLoad;
+            float time = Time.timeSinceLevelLoad;
             // With no controller, the gun circles 1 m ahead with a 0.5 m radius, one turn every 6
             // seconds.
-            transform.localPosition = new Vector3(0.5f * Mathf.Sin(delta * Mathf.PI/3), 0.5f * Mathf.Cos(delta * Mathf.PI/3), 1.0f);
+            transform.localPosition = new Vector3(0.5f * Mathf.Sin(time * Mathf.PI/3), 0.5f * Mathf.Cos(time * Mathf.PI/3), 1.0f);
         }
     }
 }

@@ -222,11 +222,11 @@ public class MainManager : MonoSingleton<MainManager>
         SeekHead = Mathf.Max (0, Mathf.Min (1.0f, SeekHead));
         _seekHead = SeekHead;
 
-        float duration = _duration * SeekHead;
+        float seekTime = _duration * SeekHead;
 
         foreach (AudioSource audioSource in audioTracks)
         {
-            audioSource.time = duration;
+            audioSource.time = seekTime;
         }
 
         foreach (MusicFollower mF in _musicFollowers)

@@ -25,7 +25,7 @@ public class MotionManager : MonoBehaviour
     {
         OVRInput.Controller controller = OVRInput.GetActiveController();
 
-        float s;
+        float currentSpeed;
 
         if (controller != OVRInput.Controller.None)
         {
@@ -33,11 +33,11 @@ public class MotionManager : MonoBehaviour
             // travel spans the full range.
             position = (OVRInput.GetLocalControllerPosition(controller) + offset) * 3.0f;
             IsActive = true;
-            s = OVRInput.GetLocalControllerVelocity(controller).magnitude / Time.deltaTime;
+            currentSpeed = OVRInput.GetLocalControllerVelocity(controller).magnitude / Time.deltaTime;
         }
         else
         {
-            Vector3 debugPos = position;
+            Vector3 previousPosition = position;
 
             // With no controller, a test path stands in. _debugSpeed ping-pongs between 0 and 1 in
             // steps of 1/120, so each sweep takes 120 frames.
@@ -49,18 +49,18 @@ public class MotionManager : MonoBehaviour
                 _debugSpeed = Mathf.Clamp(_debugSpeed, 0.0f, 1.0f);
             }
 
-            float progress = Time.timeSinceLevelLoad;
+            float time = Time.timeSinceLevelLoad;
 
-            position = new Vector3(Mathf.Sin(_debugSpeed * progress * Mathf.PI), Mathf.Cos(_debugSpeed * progress * Mathf.PI), 0.0f);
+            position = new Vector3(Mathf.Sin(_debugSpeed * time * Mathf.PI), Mathf.Cos(_debugSpeed * time * Mathf.PI), 0.0f);
             IsActive = true;
-            s = Vector3.Distance(position, debugPos) / Time.deltaTime;
+            currentSpeed = Vector3.Distance(position, previousPosition) / Time.deltaTime;
         }
 
         // Peak hold. A faster reading takes over at once, and otherwise speed loses a quarter
         // every frame.
-        if (s > speed)
+        if (currentSpeed > speed)
         {
-            speed = s;
+            speed = currentSpeed;
         }
         else
         {

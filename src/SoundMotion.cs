@@ -24,11 +24,11 @@ public class SoundMotion : MonoBehaviour
     {
         // Volume scale is 1 + (speedMultiplier - 1) * speed / 50. With multiplier 2 and speed 50
         // the volume doubles.
-        float t = speedMultiplier - 1.0f;
-        t = t * MotionManager.instance.speed / 50.0f;
-        float o = 1.0f + t;
+        float speedBoost = speedMultiplier - 1.0f;
+        speedBoost = speedBoost * MotionManager.instance.speed / 50.0f;
+        float volumeScale = 1.0f + speedBoost;
 
-        audioSource.volume = defaultVolume * volume * o;
+        audioSource.volume = defaultVolume * volume * volumeScale;
 
         // An offset of zero leaves pitch untouched.
         if (maxPitchOffset != 0.0f)

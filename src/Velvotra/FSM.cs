@@ -32,7 +32,7 @@ namespace Velvotra {
         /// </summary>
         Queue<TransitionStep> transitionSteps;
 
-        // Assuming that 'qchange' may be interrupted and reactivated.
+        // Assuming that 'queuedChange' may be interrupted and reactivated.
         IEnumerator queuedChange;
 
         Dictionary<T, IFSMState<T>> statesMap = new Dictionary<T, IFSMState<T>>();
