@@ -44,15 +44,14 @@ namespace Velvotra.Pattern {
             if (instance == null) {
                 instance = this as T;
                 instance.OnAwake();
-                // persist is read here, so it must already be set when Awake runs.
-                if (persist) {
-                    DontDestroyOnLoad(gameObject);
-                }
             } else if (instance != this) {
                 print("[MonoSingleton] Destroying duplicate.");
                 // Destroys the duplicate's whole GameObject, not just this component.
                 Destroy(gameObject);
-            } else if (persist) {
+                return;
+            }
+            // persist is read here, so it must already be set when Awake runs.
+            if (persist) {
                 DontDestroyOnLoad(gameObject);
             }
         }
